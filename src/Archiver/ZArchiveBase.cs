@@ -44,7 +44,7 @@ namespace Selriro.Common.Archiver
 
             // If greater then none and minor then no support set ZLib LeveL
             // else let it be default
-            if( ( id >= ZPackConst.ZLib) && ( id <= ZPackConst.ZLib9this ) )
+            if( ( id >= ZPackConst.ZLib) && ( id <= ZPackConst.ZLib9 ) )
             {
                 int nuEnum = (int)id - (int)ZPackConst.ZLib;
 
@@ -57,7 +57,7 @@ namespace Selriro.Common.Archiver
         }
         public static bool IsZLib( ZPackConst id )
         {
-            return ( ( id >= ZPackConst.ZLib ) && ( id <= ZPackConst.ZLib9this ) );
+            return ( ( id >= ZPackConst.ZLib ) && ( id <= ZPackConst.ZLib9 ) );
         }
         // Check modification
         public ZPackConst CompressID
