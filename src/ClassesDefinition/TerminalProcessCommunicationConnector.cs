@@ -386,6 +386,7 @@ namespace Selriro.Common.ClassesDefinition
                         }
                         else
                         {
+                            endOfMessage = index;
                             break;
                         }
                     }
