@@ -81,9 +81,9 @@ namespace Selriro.Common.ClassesDefinition
 			bool ret = false;
 			Request = "";
 			string[] splitter = FullAddress.Split(new string[]{"://"},StringSplitOptions.RemoveEmptyEntries);
-			// Drops the scheme; the two-argument overload then sees no "//" and defaults the port
-			// to 80 even for https.
-			if(splitter.Length > 1) FullAddress = splitter[1];
+			// The scheme is handed on with the host, so the two-argument overload gives its port.
+			string scheme = "";
+			if(splitter.Length > 1) { scheme = splitter[0] + "://"; FullAddress = splitter[1]; }
 			splitter = FullAddress.Split('/');
 			string simple = splitter[0];
 			string request = splitter[1];
@@ -91,7 +91,7 @@ namespace Selriro.Common.ClassesDefinition
 			{
 				request += "/"+splitter[i];
 			}
-			if(SplitAddress(simple, out Address, out Port))
+			if(SplitAddress(scheme + simple, out Address, out Port))
 			{
 				Request = request;
 			}
