@@ -86,6 +86,17 @@ namespace Selriro.Common.Tests
         }
 
         [Fact]
+        public void KeepAliveFramesReachNoCallback()
+        {
+            Assert.True(m_Client.Connector.Send("Keep Alive!", null, TerminalProcessCommunicationMessage.MessageType.KeepAlive));
+            Assert.True(m_Client.Connector.Send("after", m_Client.Connector.Name));
+
+            Assert.Equal(m_Server.Connector.Name + "|after", Peer.Take(m_Server.Messages));
+            Assert.Empty(m_Server.Messages);
+            Assert.Empty(m_Server.Controls);
+        }
+
+        [Fact]
         public void SendNewConnectionToCallBackReportsTheName()
         {
             m_Server.Connector.SendNewConnectionToCallBack();
