@@ -69,8 +69,13 @@ namespace Selriro.Common.Tests
 
             worker.Suspend();
             Assert.True(worker.IsSuspend());
-            Thread.Sleep(100);
-            int suspendedAt = Volatile.Read(ref worker.Runs);
+            // A call already under way may still end
+            int suspendedAt = -1;
+            for (int i = 0; i < 20 && suspendedAt != Volatile.Read(ref worker.Runs); i++)
+            {
+                suspendedAt = Volatile.Read(ref worker.Runs);
+                Thread.Sleep(100);
+            }
             Thread.Sleep(300);
             Assert.Equal(suspendedAt, Volatile.Read(ref worker.Runs));
 
