@@ -263,7 +263,8 @@ namespace Selriro.Common.ClassesDefinition
         static string UTF8ByteArrayToString(Byte[] characters)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            String constructedString = encoding.GetString(characters);
+            // The byte order mark XmlTextWriter writes is no part of the text
+            String constructedString = encoding.GetString(characters).TrimStart('\uFEFF');
             return (constructedString);
         }
 

@@ -40,7 +40,8 @@ namespace Selriro.Common.Tests
             Serializer<AddStockRecordContract>.SaveToString(Contract, out text, false);
             Assert.Contains("utf-16", text);
             Serializer<AddStockRecordContract>.SaveToString(Contract, out text, true);
-            Assert.Contains("utf-8", text);
+            Assert.StartsWith("<?xml version=\"1.0\" encoding=\"utf-8\"?>", text);
+            AssertSame(Serializer<AddStockRecordContract>.ReadFromString(text));
             Serializer<AddStockRecordContract>.SaveToString(Contract, out text, "windows-1255");
             Assert.Contains("\n  <StockId>1101</StockId>", text);
             AssertSame(Serializer<AddStockRecordContract>.ReadFromString(text));
