@@ -39,13 +39,11 @@ namespace Selriro.Common.Archiver
             if (null != m_TmpStorage)
                 m_TmpStorage.WriteTo(all);
             data.WriteTo(all);
-            byte[] packed = all.ToArray();
 
             if (option == ZOutPackOption.opoEndMark)
-            {
                 all.Write(Synch.EndPackageMark, 0, Synch.EndPackageMark.Length);
-                return all.ToArray();
-            }
+
+            byte[] packed = all.ToArray();
             if (option == ZOutPackOption.opoHeader)
             {
                 RHeader hdr = new RHeader(packed.Length);
