@@ -126,7 +126,8 @@ namespace Selriro.Common.ClassesDefinition
 				if(splitter2.Length > 1)
 				{
 					splitter[indexAddress] = splitter2[0];
-					Int32.TryParse(splitter2[1], out _PortTemp);
+					int parsedPort;
+					if(Int32.TryParse(splitter2[1], out parsedPort) && parsedPort > 0) _PortTemp = parsedPort;
 				}
 			}
 			Port = _PortTemp > 0 ? _PortTemp : 80;

@@ -42,7 +42,9 @@ namespace Selriro.Common.Tests
             Assert.True(StaticUtils.SplitAddress("host:9000", out address, out port));
             Assert.Equal(9000, port);
             Assert.True(StaticUtils.SplitAddress("https://host:0", out address, out port));
-            Assert.Equal(80, port);
+            Assert.Equal(443, port);
+            Assert.True(StaticUtils.SplitAddress("https://host:abc", out address, out port));
+            Assert.Equal(443, port);
             Assert.True(StaticUtils.SplitAddress("https://host:", out address, out port));
             Assert.Equal(443, port);
         }
