@@ -214,6 +214,7 @@ namespace Selriro.Common.Archiver
                 }
                 catch (System.Exception)
                 {
+                    throw;
                 }
             }
         }

@@ -65,6 +65,10 @@ namespace Selriro.Common.Archiver
                 }
             } while (z.avail_in > 0 || z.avail_out == 0);
 
+            // A finished stream starts again, so the next package can be read
+            if (err == zlibConst.Z_STREAM_END)
+                InitBlock(0);
+
             byte[] retBuffer = ReadTempStorage(OutStreamData, ZOutPackOption.opoNone);
             OutStreamData.Close();
 

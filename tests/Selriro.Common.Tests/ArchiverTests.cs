@@ -125,11 +125,13 @@ namespace Selriro.Common.Tests
             packer.AddToCompress(Text, Text.Length);
             byte[] marked = packer.ReadCompressed(ZOutPackOption.opoEndMark);
             Assert.Equal(Synch.EndPackageMark, marked.Skip(marked.Length - 4).ToArray());
-            Assert.Equal(Text, new ZLibExtractObject().ExtractProcess(marked, 0, marked.Length - 4));
+            ZLibExtractObject extractor = new ZLibExtractObject();
+            Assert.Equal(Text, extractor.ExtractProcess(marked, 0, marked.Length - 4));
 
+            // The same extractor reads the next package
             packer.AddToCompress(Text, Text.Length);
             byte[] plain = packer.ReadCompressed(ZOutPackOption.opoNone);
-            Assert.Equal(Text, new ZLibExtractObject().ExtractProcess(plain, 0, plain.Length));
+            Assert.Equal(Text, extractor.ExtractProcess(plain, 0, plain.Length));
             Assert.Null(new ZLibExtractObject().ExtractProcess(plain, 0, 0));
         }
 
