@@ -441,10 +441,9 @@ namespace Selriro.Common
                 m_PaperID       = PaperID;
                 m_StyleMask     = StyleMask;
                 m_OperationType = Operation;
-                // These flags are only ever set to true here; a flag that is already true stays
-                // true even if TItemOption lacks its bit.
-                if ((TItemOption & TypeItemOption.OptimizeDefault) != 0) m_AllDealsOptionEnable = true;
-                if ((TItemOption & TypeItemOption.DealsOnly) != 0) m_DealsOnlyOptionEnable = true;
+                // Each flag follows its bit in TItemOption.
+                m_AllDealsOptionEnable = (TItemOption & TypeItemOption.OptimizeDefault) != 0;
+                m_DealsOnlyOptionEnable = (TItemOption & TypeItemOption.DealsOnly) != 0;
             }
         }
 
@@ -651,6 +650,7 @@ namespace Selriro.Common
         public string SessionID
         {
             set {
+                    if (null == m_UserObj) m_UserObj = new UserInfo();
                     m_UserObj.SessionID = value;
                 }
         }

@@ -144,6 +144,10 @@ namespace Selriro.Common.Tests
             paper = new SimpleRequestObject.PaperItem("1", "", SimpleRequestObject.OperationTypeValue.None, true);
             Assert.True(paper.AllDealsOptionEnable);
             Assert.False(paper.DealsOnlyOptionEnable);
+
+            // Set on an item replaces the flags it had
+            paper.Set("2", "", SimpleRequestObject.OperationTypeValue.None, false, false);
+            Assert.False(paper.AllDealsOptionEnable);
         }
 
         [Fact]
