@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Selriro.Common.ClassesDefinition
 {
-    [XmlRoot("AlertUsers", DataType = "string", Namespace = "", IsNullable = false)]
+    [XmlRoot("AlertUsers", Namespace = "", IsNullable = false)]
     public class AlertUsers
     {
         /// <summary>

@@ -38,13 +38,11 @@ namespace Selriro.Common.ClassesDefinition
             try
             {
                 // A missing key or a still-null m_AppConfig throws here, and the catch leaves
-                // ReturnValue as "" rather than null.
+                // ReturnValue null, so the default file is tried.
                 ReturnValue = m_AppConfig.AppSettings.Settings[key].Value;
             }
             catch (System.Exception)
-            {;}
-            // Only a key present with a null value reaches this point. The empty string from a
-            // failed lookup is returned as it is, without trying the default file.
+            { ReturnValue = null; }
             if (null == ReturnValue)
             {
                 ReturnValue = "";
@@ -52,7 +50,7 @@ namespace Selriro.Common.ClassesDefinition
                 // always true, so the default file is always consulted and the property matters
                 // only to explicit false callers.
                 if (UseSystemDefaultCall || m_UseSystemDefaultCall)
-                    ReturnValue = ConfigurationManager.AppSettings[key];
+                    ReturnValue = ConfigurationManager.AppSettings[key] ?? "";
             }
 
             return ReturnValue;

@@ -48,6 +48,13 @@ namespace Selriro.Common.ClassesDefinition
                         newObj = ((ICloneable)obj).Clone();
                         return newObj;
                     }
+                    if (newObj is System.Collections.IList)
+                    {
+                        // Other lists are copied item by item; their indexer is no property to walk.
+                        foreach (object item in (System.Collections.IList)obj)
+                            ((System.Collections.IList)newObj).Add(Cloner(item));
+                        return newObj;
+                    }
                     PropertyInfo[] properties = newObj.GetType().GetProperties(); //рефлексия
                     foreach (PropertyInfo temp in properties)
                     {
@@ -109,14 +116,14 @@ namespace Selriro.Common.ClassesDefinition
                         CloneableList<String> _result = new CloneableList<String>();
                         foreach (T cur in this)
                         {
-                            String str = String.Copy(cur as string);
+                            String str = null == cur ? null : String.Copy(cur as string);
                             _result.Add(str);
                         }
                         return _result;
                     }
                     foreach (T cur in this)
                     {
-                        result.Add((T)((ICloneable)cur).Clone());
+                        result.Add(null == cur ? cur : (T)((ICloneable)cur).Clone());
                     }
                 }
                 else
@@ -157,14 +164,14 @@ namespace Selriro.Common.ClassesDefinition
                         CloneableHashSet<String> _result = new CloneableHashSet<String>();
                         foreach (T cur in this)
                         {
-                            String str = String.Copy(cur as string);
+                            String str = null == cur ? null : String.Copy(cur as string);
                             _result.Add(str);
                         }
                         return _result;
                     }
                     foreach (T cur in this)
                     {
-                        result.Add((T)((ICloneable)cur).Clone());
+                        result.Add(null == cur ? cur : (T)((ICloneable)cur).Clone());
                     }
                 }
                 else

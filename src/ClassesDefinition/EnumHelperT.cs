@@ -40,13 +40,15 @@ namespace Selriro.Common.ClassesDefinition
 
             bool IsFirstIteration = true;
             Array arry = Enum.GetValues(typeof(T));
+            // Names come in the same order as the values, aliases included
+            string[] names = Enum.GetNames(typeof(T));
             for (int i = 0, j = arry.Length; i < j; i++)
             {
                 Enum myCode = (Enum)arry.GetValue(i);
                 // The unboxing cast to int throws unless the enum's underlying type is int; a
                 // byte- or long-backed enum makes the type initializer fail.
                 int myValue = (int)arry.GetValue(i);
-                m_ValueMap[myCode.ToString()] = myValue;
+                m_ValueMap[names[i]] = myValue;
                 // The first value seeds the maximum so that enums with only negative values still
                 // get a correct MaxValue; an empty enum leaves it at 0.
                 if (!IsFirstIteration)

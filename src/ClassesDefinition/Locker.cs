@@ -42,7 +42,7 @@ namespace Selriro.Common.ClassesDefinition
             }
             catch
             {
-                UnlockRead();
+                // Nothing was entered; a read lock held from before stays held.
             }
             return result;
         }
@@ -60,7 +60,7 @@ namespace Selriro.Common.ClassesDefinition
             }
             catch
             {
-                UnlockWrite();
+                // Nothing was entered; a write lock held from before stays held.
             }
 
             return result;

@@ -17,7 +17,7 @@ namespace Selriro.Common.ClassesDefinition
     {
         /// <summary>
         /// With complexObjectUnicodeSupport false the file is overwritten using StreamWriter's
-        /// default encoding; with true, or for JSON, the text is appended as UTF-8 through
+        /// default encoding; with true, or for JSON, the text is written as UTF-8 through
         /// SaveComplexObjectToFile.
         /// </summary>
         public static void SaveToFile(T objectToSerialize, string fileName, bool complexObjectUnicodeSupport, SerializationType type = SerializationType.XML)
@@ -32,9 +32,11 @@ namespace Selriro.Common.ClassesDefinition
                     if (!complexObjectUnicodeSupport)
                     {
                         XmlSerializer ser = new XmlSerializer(typeof(T));
-                        TextWriter writer = new StreamWriter(fileName);
-                        ser.Serialize(writer, objectToSerialize);
-                        writer.Close();
+                        using (TextWriter writer = new StreamWriter(fileName))
+                        {
+                            ser.Serialize(writer, objectToSerialize);
+                            writer.Close();
+                        }
                     }
                     else
                     {
@@ -46,8 +48,8 @@ namespace Selriro.Common.ClassesDefinition
         }
 
         /// <summary>
-        /// Builds the whole text in memory first, then appends it plus a newline to the file, so
-        /// repeated calls add more documents to the same file instead of replacing it.
+        /// Builds the whole text in memory first, then writes it plus a newline to the file,
+        /// replacing what the file held.
         /// </summary>
         public static void SaveComplexObjectToFile(T objectToSerialize, string path, SerializationType type = SerializationType.XML)
         {
@@ -76,7 +78,7 @@ namespace Selriro.Common.ClassesDefinition
                 // A null or empty path does the serialization but writes nothing.
                 if (!string.IsNullOrEmpty(path))
                 {
-                    using (StreamWriter sw = new StreamWriter(path, true, Encoding.UTF8))
+                    using (StreamWriter sw = new StreamWriter(path, false, Encoding.UTF8))
                     {
                         sw.WriteLine(xml);
                         sw.Close();
@@ -283,20 +285,22 @@ namespace Selriro.Common.ClassesDefinition
         /// </summary>
         public static void ReadFromFile(ref T objectToDeserialize, string fileName, SerializationType type = SerializationType.XML)
         {
-            TextReader reader = new StreamReader(fileName);
-            switch (type)
+            using (TextReader reader = new StreamReader(fileName))
             {
-                case SerializationType.JSON:
-                    objectToDeserialize = (T)JSON.Instance.ToObject(reader.ReadToEnd());
-                    break;
-                case SerializationType.XML:
-                default:
-                    XmlSerializer serializer = new XmlSerializer(typeof(T));
-                    objectToDeserialize = (T)serializer.Deserialize(reader);
-                    break;
-            }
+                switch (type)
+                {
+                    case SerializationType.JSON:
+                        objectToDeserialize = (T)JSON.Instance.ToObject(reader.ReadToEnd());
+                        break;
+                    case SerializationType.XML:
+                    default:
+                        XmlSerializer serializer = new XmlSerializer(typeof(T));
+                        objectToDeserialize = (T)serializer.Deserialize(reader);
+                        break;
+                }
 
-            reader.Close();
+                reader.Close();
+            }
         }
 
         /// <summary>
@@ -308,19 +312,21 @@ namespace Selriro.Common.ClassesDefinition
             try
             {
                 T dataObject;
-                TextReader reader = new StreamReader(fileName);
-                switch (type)
+                using (TextReader reader = new StreamReader(fileName))
                 {
-                    case SerializationType.JSON:
-                        dataObject = (T)JSON.Instance.ToObject(reader.ReadToEnd());
-                        break;
-                    case SerializationType.XML:
-                    default:
-                        XmlSerializer serializer = new XmlSerializer(typeof(T));
-                        dataObject = (T)serializer.Deserialize(reader);
-                        break;
+                    switch (type)
+                    {
+                        case SerializationType.JSON:
+                            dataObject = (T)JSON.Instance.ToObject(reader.ReadToEnd());
+                            break;
+                        case SerializationType.XML:
+                        default:
+                            XmlSerializer serializer = new XmlSerializer(typeof(T));
+                            dataObject = (T)serializer.Deserialize(reader);
+                            break;
+                    }
+                    reader.Close();
                 }
-                reader.Close();
                 return dataObject;
             }
             catch

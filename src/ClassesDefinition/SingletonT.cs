@@ -62,9 +62,9 @@ namespace Selriro.Common.ClassesDefinition
                                     {
                                         MessageBox.Show(strErrorMessage);
                                     }
-                                    // The thrown exception carries only the type name; the inner
-                                    // exception details appear only in the message box text.
-                                    throw new Exception("SingletonT<T> New Object Exeption [" + typeof(T).Name + "]");
+                                    // The thrown exception carries the type name and the constructor's
+                                    // exception as its inner exception.
+                                    throw new Exception("SingletonT<T> New Object Exeption [" + typeof(T).Name + "]", ex);
                                 }
                                 if (null == m_This)
                                 {

@@ -86,7 +86,7 @@ namespace Selriro.Common.ClassesDefinition
 			if(splitter.Length > 1) { scheme = splitter[0] + "://"; FullAddress = splitter[1]; }
 			splitter = FullAddress.Split('/');
 			string simple = splitter[0];
-			string request = splitter[1];
+			string request = splitter.Length > 1 ? splitter[1] : "";
 			for(int i=2 ; i<splitter.Length ; i++)
 			{
 				request += "/"+splitter[i];
@@ -516,6 +516,7 @@ namespace Selriro.Common.ClassesDefinition
 				URLlString = URLlString.Insert(_idx + 1, "&");
 				uri_compress = HttpUtility.ParseQueryString(URLlString).Get("compress");
 			}
+			else if(Enable) URLlString += "?";
 			while (URLlString.IndexOf("&&") != -1)
 			{
 				URLlString = URLlString.Replace("&&", "&");
@@ -530,7 +531,8 @@ namespace Selriro.Common.ClassesDefinition
 			{
 				if(null != collection.GetKey(index))
 				{
-					str += "&" + collection.GetKey(index) + "=" + collection.Get(index);
+					// Parsing decoded the value, so it is encoded again; spaces are left to Space.
+					str += "&" + collection.GetKey(index) + "=" + Uri.EscapeDataString(collection.Get(index)).Replace("%20", " ");
 				}
 				else
 				{

@@ -45,12 +45,14 @@ namespace Selriro.Common.ClassesDefinition
 
         /// <summary>
         /// Replaces the event with a named one that other processes using the same name share; the
-        /// old handle is neither closed nor signalled, and waiters on it are left behind.
+        /// old handle is closed, not signalled, and waiters on it are left behind.
         /// </summary>
         public void ReCreate(String name) 
         { 
             bool createdNew = false;
+            EventWaitHandle previous = m_StopProcess;
             m_StopProcess = new EventWaitHandle(false, EventResetMode.ManualReset, name, out createdNew); 
+            previous.Close();
         }
     }
 }

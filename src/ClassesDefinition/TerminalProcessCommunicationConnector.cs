@@ -167,10 +167,6 @@ namespace Selriro.Common.ClassesDefinition
                         }
                     }
                 }
-                else
-                {
-                    Close();
-                }
             }
 
             return retVal;

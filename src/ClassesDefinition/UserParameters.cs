@@ -488,7 +488,7 @@ namespace Selriro.Common.ClassesDefinition
                 if (Parameters.ContainsKey(EnumHelperT<ConnectionControlConst>.GetDescription(ConnectionControlConst.TypePackConst)))
                 {
                     string ZP = Parameters[EnumHelperT<ConnectionControlConst>.GetDescription(ConnectionControlConst.TypePackConst)];
-                    if (ZP.Substring(0, m_LengthZL) == EnumHelperT<ConnectionControlConst>.GetDescription(ConnectionControlConst.ZPackConstZLib))
+                    if (ZP.StartsWith(EnumHelperT<ConnectionControlConst>.GetDescription(ConnectionControlConst.ZPackConstZLib), StringComparison.Ordinal))
                     {
                         IsZL = true;
                     }
@@ -836,7 +836,7 @@ namespace Selriro.Common.ClassesDefinition
                     if (Parameters.ContainsKey(KSessionID))
                     {
                         NSession = Parameters[KSessionID];
-                        if (NSession.Length > 0) val = int.Parse(NSession);
+                        if (NSession.Length > 0) val = long.Parse(NSession);
                     }
                 }
                 catch { }

@@ -89,6 +89,8 @@ namespace Selriro.Common.Tests
         public void KeepAliveFramesReachNoCallback()
         {
             Assert.True(m_Client.Connector.Send("Keep Alive!", null, TerminalProcessCommunicationMessage.MessageType.KeepAlive));
+            // A name of another connector is skipped, and this one stays open
+            Assert.False(m_Client.Connector.Send("not for you", m_Server.Connector.Name));
             Assert.True(m_Client.Connector.Send("after", m_Client.Connector.Name));
 
             Assert.Equal(m_Server.Connector.Name + "|after", Peer.Take(m_Server.Messages));

@@ -17,6 +17,7 @@ namespace Selriro.Common.Tests
         public string Name { get; set; }
         public Rate Last { get; set; }
         public CloneableList<string> Tags { get; set; }
+        public System.Collections.Generic.List<Rate> History { get; set; }
     }
 
     public class HelperTests
@@ -54,7 +55,7 @@ namespace Selriro.Common.Tests
         [Fact]
         public void CloneCopiesAnObjectDeeply()
         {
-            Quote quote = new Quote { Paper = 1101, Name = "Bank", Last = new Rate { Value = 52.3 }, Tags = new CloneableList<string> { "TA35" } };
+            Quote quote = new Quote { Paper = 1101, Name = "Bank", Last = new Rate { Value = 52.3 }, Tags = new CloneableList<string> { "TA35" }, History = new System.Collections.Generic.List<Rate> { new Rate { Value = 51.9 } } };
             Quote copy = (Quote)quote.Clone();
 
             Assert.Equal(1101, copy.Paper);
@@ -62,6 +63,8 @@ namespace Selriro.Common.Tests
             Assert.NotSame(quote.Last, copy.Last);
             Assert.Equal(52.3, copy.Last.Value);
             Assert.NotSame(quote.Tags, copy.Tags);
+            Assert.Equal(51.9, copy.History.Single().Value);
+            Assert.NotSame(quote.History[0], copy.History[0]);
 
             copy.Last.Value = 60;
             copy.Tags.Add("TA125");
@@ -77,6 +80,10 @@ namespace Selriro.Common.Tests
             CloneableList<Quote> quotesCopy = (CloneableList<Quote>)quotes.Clone();
             Assert.Equal(new[] { 1, 2 }, quotesCopy.Select(q => q.Paper));
             Assert.NotSame(quotes[0], quotesCopy[0]);
+
+            // A null after a cloneable first item stays null
+            Assert.Null(((CloneableList<Quote>)new CloneableList<Quote> { new Quote(), null }.Clone())[1]);
+            Assert.Equal(new[] { "a", null }, (CloneableList<string>)new CloneableList<string> { "a", null }.Clone());
 
             CloneableList<Rate> rates = new CloneableList<Rate> { new Rate() };
             Assert.Same(rates[0], ((CloneableList<Rate>)rates.Clone())[0]);

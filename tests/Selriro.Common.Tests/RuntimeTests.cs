@@ -56,6 +56,8 @@ namespace Selriro.Common.Tests
                 Assert.False(configuration.UseSystemDefaultCall);
                 Assert.Equal("9000", SingletonT<AppConfiguration>.Instance.GetAppConfig("FeedPort"));
                 Assert.Equal("", configuration.GetAppConfig("Missing"));
+                // A key the file lacks comes from the application's own settings
+                Assert.Equal("feed.example.com", configuration.GetAppConfig("FeedHost"));
 
                 File.WriteAllText(path, string.Format(config, "9100"));
                 Assert.Equal("9000", configuration.GetAppConfig("FeedPort"));

@@ -77,14 +77,17 @@ namespace Selriro.Common.Tests
         }
 
         [Fact]
-        public void SaveComplexObjectToFileAppends()
+        public void SavingTwiceToAFileKeepsOneObjectToRead()
         {
             string path = Path.GetTempFileName();
             try
             {
                 Serializer<AddStockRecordContract>.SaveComplexObjectToFile(Contract, path, SerializationType.JSON);
                 Serializer<AddStockRecordContract>.SaveComplexObjectToFile(Contract, path, SerializationType.JSON);
-                Assert.Equal(2, File.ReadAllLines(path).Length);
+                AssertSame(Serializer<AddStockRecordContract>.ReadComplexObjectFromFile(path, SerializationType.JSON));
+                Serializer<AddStockRecordContract>.SaveToFile(Contract, path, true);
+                Serializer<AddStockRecordContract>.SaveToFile(Contract, path, true);
+                AssertSame(Serializer<AddStockRecordContract>.ReadFromFile(path));
             }
             finally
             {

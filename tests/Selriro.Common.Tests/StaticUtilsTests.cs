@@ -27,6 +27,7 @@ namespace Selriro.Common.Tests
             Assert.True(StaticUtils.SplitAddress("feed.example.com/quotes", out address, out port, out request));
             Assert.Equal(80, port);
             Assert.False(StaticUtils.SplitAddress("feed.example.com/", out address, out port, out request));
+            Assert.False(StaticUtils.SplitAddress("http://feed.example.com:8081", out address, out port, out request));
         }
 
         [Fact]
@@ -69,6 +70,9 @@ namespace Selriro.Common.Tests
             Assert.Equal("http://host/feed?paper=1101&compress=1", StaticUtils.HTTP_CompressSet("http://host/feed?paper=1101", true, false));
             Assert.Equal("http://host/feed?paper=1101", StaticUtils.HTTP_CompressSet("http://host/feed?paper=1101", false, false));
             Assert.Equal("http://host/feed?name=a%20b&compress=1", StaticUtils.HTTP_CompressSet("http://host/feed?name=a   b", true, true));
+            Assert.Equal("http://host/feed?compress=1", StaticUtils.HTTP_CompressSet("http://host/feed", true, false));
+            Assert.Equal("http://host/feed", StaticUtils.HTTP_CompressSet("http://host/feed", false, false));
+            Assert.Equal("http://host/feed?name=a%26b&compress=1", StaticUtils.HTTP_CompressSet("http://host/feed?name=a%26b", true, false));
         }
 
         [Fact]

@@ -164,11 +164,14 @@ namespace Selriro.Common.Tests
         {
             Locker locker = new Locker();
             Assert.True(locker.LockRead(100));
+            // A second read by the holder fails and keeps the first
+            Assert.False(locker.LockRead(100));
             Assert.False(OnOtherThread(() => locker.LockWrite(100)));
             locker.Unlock();
             Assert.True(OnOtherThread(() => { bool taken = locker.LockWrite(100); locker.Unlock(); return taken; }));
 
             Assert.True(locker.LockWrite(100));
+            Assert.False(locker.LockWrite(100));
             Assert.False(OnOtherThread(() => locker.LockRead(100)));
             locker.Unlock();
 

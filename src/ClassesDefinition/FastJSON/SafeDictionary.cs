@@ -27,8 +27,9 @@ namespace Selriro.Common.ClassesDefinition.FastJSON
 		{ 
             get 
 			{ 
+                // The keys of a copy, so enumerating them never meets a later write
                 lock (_Padlock) 
-					return _Dictionary.Keys;
+					return new Dictionary<TKey, TValue>(_Dictionary).Keys;
 			} 
 		} 
 		public int Count { 
