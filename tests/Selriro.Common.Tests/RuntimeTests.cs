@@ -21,6 +21,15 @@ namespace Selriro.Common.Tests
             private Broken() { throw new InvalidOperationException("no feed"); }
         }
 
+        private class SettingsReader : MarshalByRefObject
+        {
+            public string Read(string path, string key)
+            {
+                SingletonT<AppConfiguration>.Instance.InitConfiguration(path);
+                return SingletonT<AppConfiguration>.Instance.GetAppConfig(key);
+            }
+        }
+
         // Derived by the library's caller
         private class SpConfigurator : CommonConfigurator<SpProperties>
         {
@@ -56,8 +65,18 @@ namespace Selriro.Common.Tests
                 Assert.False(configuration.UseSystemDefaultCall);
                 Assert.Equal("9000", SingletonT<AppConfiguration>.Instance.GetAppConfig("FeedPort"));
                 Assert.Equal("", configuration.GetAppConfig("Missing"));
-                // A key the file lacks comes from the application's own settings
-                Assert.Equal("feed.example.com", configuration.GetAppConfig("FeedHost"));
+                // A key the file lacks comes from the application's own settings (App.config). Read in
+                // a fresh domain: under Mono, System.Web once loaded takes over the process's settings.
+                AppDomain domain = AppDomain.CreateDomain("settings", null, AppDomain.CurrentDomain.SetupInformation);
+                try
+                {
+                    SettingsReader reader = (SettingsReader)domain.CreateInstanceAndUnwrap(typeof(SettingsReader).Assembly.FullName, typeof(SettingsReader).FullName);
+                    Assert.Equal("feed.example.com", reader.Read(path, "FeedHost"));
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                }
 
                 File.WriteAllText(path, string.Format(config, "9100"));
                 Assert.Equal("9000", configuration.GetAppConfig("FeedPort"));
